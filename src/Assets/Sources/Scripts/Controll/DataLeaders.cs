@@ -1,0 +1,8 @@
+namespace Assets.Sources.Scripts.Controll
+{
+    public struct DataLeaders
+    {
+        public string PlayerName;
+        public float PlayerValue;
+    }
+}

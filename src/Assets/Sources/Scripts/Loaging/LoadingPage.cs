@@ -1,0 +1,41 @@
+using System.Collections;
+using UnityEngine;
+using Assets.Sources.Scripts.Window;
+
+namespace Assets.Sources.Scripts.Loaging
+{
+    public class LoadingPage : WindowController
+    {
+        public UITexture LoaderProgres;
+
+        public override void Awake()
+        {
+            var sizeX = Screen.width;
+            var sizeY = Screen.height;
+            Vector2 screenInfo = new Vector2(sizeX, sizeY);
+
+            // Must run before MainScene loads, because its objects read
+            // SizeScreenConfigurator.ScreenInfo.
+            SizeScreenConfigurator.SetScreenInfo(screenInfo);
+
+            StartCoroutine(LoadLevel());
+        }
+
+        IEnumerator LoadLevel()
+        {
+            var async = Application.LoadLevelAsync("MainScene");
+            while (!async.isDone)
+            {
+                ProgresLoading(async.progress);
+                yield return async;
+            }
+        }
+
+        void ProgresLoading(float progresLoading)
+        {
+            // Progress lies between 0 and 1, the same range fillAmount takes.
+            LoaderProgres.fillAmount = progresLoading;
+        }
+
+    }
+}

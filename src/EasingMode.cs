@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum EasingMode
+{
+    EaseIn,
+    EaseOut,
+    EaseInOut,
+    EaseOutIn,
+}

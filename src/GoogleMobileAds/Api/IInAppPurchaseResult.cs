@@ -1,0 +1,9 @@
+namespace GoogleMobileAds.Api
+{
+    public interface IInAppPurchaseResult
+    {
+      void FinishPurchase();
+
+      string ProductId { get; }
+    }
+}
