@@ -25,6 +25,7 @@ public class QuaternionAnimation : SimpleAnimationBase
     /// </summary>
     public override void InitAnimation()
     {
+        base.InitAnimation();
         this._dx = this.To.x - this.From.x;
         this._dy = this.To.y - this.From.y;
         this._dz = this.To.z - this.From.z;

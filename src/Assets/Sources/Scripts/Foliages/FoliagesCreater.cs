@@ -84,6 +84,20 @@ namespace Assets.Sources.Scripts.Foliages
 			}
 		}
 		
+		/// <summary>
+		/// Draws one flight: the turn, the start within StartPositionMin..Max, the top straight
+		/// above it within EndPositionMinY..MaxY, both durations and a uniform scale.
+		/// </summary>
+		public void GetValues(out float rotateAngle,out Vector3 startPosition,out Vector3 endPosition,out float durationUp,out float durationDown,out Vector3 scale)
+		{
+			rotateAngle=MainController.RandomFloat(RotateAngleMin,RotateAngleMax);
+			startPosition=new Vector3(MainController.RandomFloat(StartPositionMin.x,StartPositionMax.x),MainController.RandomFloat(StartPositionMin.y,StartPositionMax.y),0);
+			endPosition=new Vector3(startPosition.x,MainController.RandomFloat(EndPositionMinY,EndPositionMaxY),0);
+			durationUp=MainController.RandomFloat(DurationUpMin,DurationUpMax);
+			durationDown=MainController.RandomFloat(DurationDownMin,DurationDownMax);
+			scale=Vector3.one*MainController.RandomFloat(ScaleMin,ScaleMax);
+		}
+		
 		void InstantiateElement(int indexPrebab,int indexColor)
 		{
 			var bg=Instantiate(PrefabsFoliages[indexPrebab]) as GameObject;

@@ -1,0 +1,95 @@
+using System;
+using Assets.Sources.Scripts;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class AnimationTests
+{
+    private static Storyboard Board(SimpleAnimationBase animation)
+    {
+        var storyboard = new GameObject("animated").AddComponent<Storyboard>();
+        storyboard.Children.Add(animation);
+        storyboard.Begin();
+        return storyboard;
+    }
+
+    [Fact]
+    public void StoryboardRunsItsAnimationsThroughTheFrameLoop()
+    {
+        Engine.Reset();
+        float value = 0;
+        bool completed = false;
+        var number = new DoubleAnimation { Duration = TimeSpan.FromSeconds(1), From = 10, To = 20, EasingFunction = new Linear { EasingMode = EasingMode.EaseIn } };
+        number.Tick += v => value = (float)v;
+        Storyboard storyboard = Board(number);
+        storyboard.Completed += (s, e) => completed = true;
+        Engine.Run(0.5f);
+        Assert.Equal(15f, value, 2);
+        Engine.Run(0.6f);
+        Assert.Equal(20f, value);
+        Assert.True(completed);
+        Assert.True(storyboard == null);
+
+        Vector3 position = Vector3.zero;
+        var move = new Vector3Animation { Duration = TimeSpan.FromSeconds(0.4), From = Vector3.zero, To = new Vector3(2, 4, 0), EasingFunction = new CubicEase { EasingMode = EasingMode.EaseOut } };
+        move.Tick += v => position = (Vector3)v;
+        Board(move);
+
+        float back = 0;
+        var reverse = new DoubleAnimation { Duration = TimeSpan.FromSeconds(0.2), From = 0, To = 1, AutoReverse = true, EasingFunction = new Linear() };
+        reverse.Tick += v => back = (float)v;
+        Board(reverse);
+
+        Quaternion rotation = new Quaternion();
+        var turn = new QuaternionAnimation { Duration = TimeSpan.FromSeconds(1), From = new Quaternion(0, 0, 0, 1), To = new Quaternion(0, 0, 0, 0), EasingFunction = new Linear() };
+        turn.Tick += v => rotation = (Quaternion)v;
+        Board(turn);
+
+        Engine.Run(0.5f);
+        Assert.Equal(0.5f, rotation.w, 2);
+        Engine.Run(0.6f);
+        Assert.Equal(new Vector3(2, 4, 0).ToString(), position.ToString());
+        Assert.Equal(0f, back);
+        Assert.Equal(0f, rotation.w);
+    }
+
+    [Theory]
+    [InlineData(typeof(QuadraticEase), EasingMode.EaseOut, 0.25f, 0.4375f)]
+    [InlineData(typeof(QuadraticEase), EasingMode.EaseInOut, 0.25f, 0.125f)]
+    [InlineData(typeof(QuadraticEase), EasingMode.EaseInOut, 0.75f, 0.875f)]
+    [InlineData(typeof(CubicEase), EasingMode.EaseOutIn, 0.5f, 0.5f)]
+    [InlineData(typeof(SineEase), EasingMode.EaseIn, 0.5f, 0.293f)]
+    [InlineData(typeof(ExponentialEase), EasingMode.EaseIn, 0f, 0f)]
+    [InlineData(typeof(ElasticEase), EasingMode.EaseIn, 1f, 1f)]
+    [InlineData(typeof(BounceEase), EasingMode.EaseIn, 0f, 0f)]
+    [InlineData(typeof(BackEase), EasingMode.EaseIn, 0.42f, -0.1f)]
+    public void EasingModesShapeTheProgress(Type easing, EasingMode mode, float progress, float expected)
+    {
+        var function = (EasingFunctionBase)Activator.CreateInstance(easing);
+        function.EasingMode = mode;
+        Assert.Equal(expected, function.FunctionAndMode(progress), 2);
+    }
+
+    [Theory]
+    [InlineData(1080, 1920, "FullHD", "FullHD/")]
+    [InlineData(480, 700, "Low", "Standart/")]
+    [InlineData(480, 800, "Standart", "Standart/")]
+    [InlineData(1440, 2960, "Large", "Large/")]
+    public void ScreenProfileIsTheFirstWhoseHeightHoldsTheScreen(int width, int height, string name, string path)
+    {
+        SizeScreenConfigurator.SetScreenInfo(new Vector2(width, height));
+        Assert.Equal(name, SizeScreenConfigurator.ScreenInfo.Name);
+        Assert.Equal(path, SizeScreenConfigurator.ScreenInfo.Path);
+    }
+
+    [Theory]
+    [InlineData(12345, "12 345")]
+    [InlineData(999, "999")]
+    [InlineData(1234567, "1 234 567")]
+    public void ScoreIsGroupedByThousands(int score, string text)
+    {
+        Assert.Equal(text, StringFormating.FormatingValue(score));
+    }
+}
