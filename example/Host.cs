@@ -111,7 +111,7 @@ namespace Example
         /// </summary>
         public static void Swipe(float seconds, float pixels)
         {
-            var point = new Vector2(Screen.width * 0.1f, Screen.height * 0.5f);
+            var point = new Vector2(Screen.width * 0.1f, Screen.height * 0.2f);
             int frames = Math.Max(2, (int)Math.Round(seconds / Engine.FrameTime));
             for (int i = 0; i < frames; i++)
             {
@@ -230,6 +230,10 @@ namespace Example
                 Vector2 point = ScreenPoint(element.transform.position);
                 text.AppendLine("element " + element.name + " at " + point + (OnScreen(element.transform.position) ? string.Empty : " (off screen)"));
             }
+            text.AppendLine("clouds y: " + string.Join(", ", game.Clounds.Select(c => c.transform.localPosition.y.ToString("0", CultureInfo.InvariantCulture)))
+                + "; back trees y: " + string.Join(", ", Engine.Objects.Where(o => o.name == "BackTree(Clone)" && o.activeSelf).Select(o => o.transform.localPosition.y.ToString("0", CultureInfo.InvariantCulture))));
+            text.AppendLine("hint: " + (game.HelpController.Left.Finger1.enabled || game.HelpController.Left.Finger2.enabled ? "left finger" : game.HelpController.Right.Finger1.enabled || game.HelpController.Right.Finger2.enabled ? "right finger" : "off")
+                + "; leaves flying: " + Engine.Objects.Count(o => o.name == "Foliage(Clone)" && o.activeSelf));
             text.AppendLine("sounds played: " + string.Join(", ", AudioSource.Played.GroupBy(s => s).Select(g => g.Key + " x" + g.Count())));
             text.AppendLine("addresses opened: " + string.Join(", ", Application.OpenedUrls));
             if (game.Leaders != null)

@@ -309,18 +309,18 @@ namespace Example
             {
                 sounds.ClimbVoiceSource.Add(Add<AudioSource>(go, "ClimbVoice" + i));
             }
-            sounds.Down1 = Add<AudioSource>(go, "Down1");
-            sounds.Down2 = Add<AudioSource>(go, "Down2");
+            sounds.Down1 = Add<AudioSource>(go, "Down1Sound");
+            sounds.Down2 = Add<AudioSource>(go, "Down2Sound");
             sounds.MusicSource = Add<AudioSource>(go, "Music");
             sounds.FxSource = Add<AudioSource>(go, "FxLoop");
-            sounds.TopSourse = Add<AudioSource>(go, "TopScore");
-            sounds.BirdSourse = Add<AudioSource>(go, "Bird");
-            sounds.RacketaSourse = Add<AudioSource>(go, "Racketa");
-            sounds.HollowSourse = Add<AudioSource>(go, "Hollow");
-            sounds.BugSourse = Add<AudioSource>(go, "Bug");
-            sounds.EggSourse = Add<AudioSource>(go, "Egg");
-            sounds.AccornInSourse = Add<AudioSource>(go, "AccornIn");
-            sounds.AccornOutSourse = Add<AudioSource>(go, "AccornOut");
+            sounds.TopSourse = Add<AudioSource>(go, "TopScoreSound");
+            sounds.BirdSourse = Add<AudioSource>(go, "BirdSound");
+            sounds.RacketaSourse = Add<AudioSource>(go, "RacketaSound");
+            sounds.HollowSourse = Add<AudioSource>(go, "HollowSound");
+            sounds.BugSourse = Add<AudioSource>(go, "BugSound");
+            sounds.EggSourse = Add<AudioSource>(go, "EggSound");
+            sounds.AccornInSourse = Add<AudioSource>(go, "AccornInSound");
+            sounds.AccornOutSourse = Add<AudioSource>(go, "AccornOutSound");
             return sounds;
         }
 

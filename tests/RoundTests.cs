@@ -30,7 +30,7 @@ public class RoundTests
 
         Engine.Run(2);
         Assert.True(game.FinalWindow.gameObject.activeInHierarchy);
-        Assert.Contains("Down2", AudioSource.Played);
+        Assert.Contains("Down2Sound", AudioSource.Played);
         Assert.Equal(game.FinalScore.text, game.RecordScore.text);
         Assert.Equal(game.FinalScore.text, PlayerPrefs.GetString("KeyRecord", string.Empty));
         Assert.True(game.FinalWindow.ScoreRecord.activeSelf);

@@ -187,7 +187,7 @@ namespace UnityEngine
             Loading = null;
             foreach (GameObject go in Engine.Objects)
             {
-                if (!go._destroyed && ReferenceEquals(go.transform._parent, null) && !Engine.IsAsset(go))
+                if (!go._destroyed && ReferenceEquals(go.transform._parent, null))
                 {
                     Object.Destroy(go);
                 }
