@@ -20,11 +20,13 @@ namespace Example
         private static int _sounds;
         private static int _urls;
         private static int _errors;
+        private static bool _quit;
 
         public static void Start(int width, int height)
         {
             Scenes.Start(width, height);
             _sounds = _urls = _errors = 0;
+            _quit = false;
             int shown = -1;
             for (int i = 0; i < MaxFrames && Application.Loading != null; i++)
             {
@@ -64,6 +66,18 @@ namespace Example
                 return;
             }
             Console.WriteLine("> " + line);
+            try
+            {
+                Execute(words);
+            }
+            catch (ArgumentException e)
+            {
+                Console.WriteLine(e.Message);
+            }
+        }
+
+        private static void Execute(string[] words)
+        {
             switch (words[0])
             {
                 case "wait":
@@ -186,7 +200,7 @@ namespace Example
             MainController game = Scenes.Game;
             var parts = new List<string>();
             parts.Add("score '" + game.GameScore.text + "'");
-            parts.Add(game.StartedGame() ? "climbing" : game.Fall() ? "falling" : "not climbing");
+            parts.Add((game.StartedGame() ? "climbing" : game.Fall() ? "falling" : "not climbing") + (game.PauseLock.activeSelf ? ", paused" : string.Empty));
             string windows = string.Join(", ", OpenWindows());
             parts.Add("windows: " + (windows.Length > 0 ? windows : "none"));
             if (AudioSource.Played.Count > _sounds)
@@ -199,9 +213,10 @@ namespace Example
                 parts.Add("opened: " + string.Join(", ", Application.OpenedUrls.Skip(_urls)));
                 _urls = Application.OpenedUrls.Count;
             }
-            if (Application.QuitCalled)
+            if (Application.QuitCalled && !_quit)
             {
                 parts.Add("the game quit");
+                _quit = true;
             }
             if (Engine.Errors.Count > _errors)
             {
@@ -234,6 +249,12 @@ namespace Example
                 + "; back trees y: " + string.Join(", ", Engine.Objects.Where(o => o.name == "BackTree(Clone)" && o.activeSelf).Select(o => o.transform.localPosition.y.ToString("0", CultureInfo.InvariantCulture))));
             text.AppendLine("hint: " + (game.HelpController.Left.Finger1.enabled || game.HelpController.Left.Finger2.enabled ? "left finger" : game.HelpController.Right.Finger1.enabled || game.HelpController.Right.Finger2.enabled ? "right finger" : "off")
                 + "; leaves flying: " + Engine.Objects.Count(o => o.name == "Foliage(Clone)" && o.activeSelf));
+            SoundController sounds = game.SoundFxContoll;
+            text.AppendLine("music: " + (MusicControll.GetValue() ? "on" : "off") + (sounds.MusicSource.isPlaying ? ", playing" : ", stopped")
+                + ", volume " + sounds.MusicSource.volume.ToString("0.00", CultureInfo.InvariantCulture)
+                + "; effects: " + (FxControll.GetValue() ? "on" : "off") + (sounds.FxSource.isPlaying ? ", loop playing" : ", loop stopped"));
+            text.AppendLine("buttons: " + string.Join(", ", Engine.Objects.Where(o => o.activeInHierarchy && o.GetComponent<Assets.Scripts.ChangeTextureButtons>() != null)
+                .Select(o => o.name + " " + o.GetComponent<UITexture>().mainTexture?.name)) + "; drawn: " + string.Join(", ", GUI.Drawn));
             text.AppendLine("sounds played: " + string.Join(", ", AudioSource.Played.GroupBy(s => s).Select(g => g.Key + " x" + g.Count())));
             text.AppendLine("addresses opened: " + string.Join(", ", Application.OpenedUrls));
             if (game.Leaders != null)

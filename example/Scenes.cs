@@ -311,7 +311,7 @@ namespace Example
             }
             sounds.Down1 = Add<AudioSource>(go, "Down1Sound");
             sounds.Down2 = Add<AudioSource>(go, "Down2Sound");
-            sounds.MusicSource = Add<AudioSource>(go, "Music");
+            sounds.MusicSource = Add<AudioSource>(go, "MusicLoop");
             sounds.FxSource = Add<AudioSource>(go, "FxLoop");
             sounds.TopSourse = Add<AudioSource>(go, "TopScoreSound");
             sounds.BirdSourse = Add<AudioSource>(go, "BirdSound");
@@ -357,6 +357,7 @@ namespace Example
 
             game.AboutWindow = Add<WindowInfo>(windows.MainWindow, "AboutWindow");
             game.AboutWindow.gameObject.AddComponent<AboutControll>();
+            game.AboutWindow.PrevWindow = game.SettingWindow;
             var more = Add<ButtonPlus>(game.AboutWindow.gameObject, "MoreGames", 0, -h / 4);
             more.Path = "3_WINDOWS/Buttons/";
             more.Normal = "More";

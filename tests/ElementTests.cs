@@ -7,13 +7,6 @@ using Xunit;
 
 public class ElementTests
 {
-    private static MainController Game()
-    {
-        PlayerPrefs.DeleteAll();
-        Host.Start(1080, 1920);
-        return Scenes.Game;
-    }
-
     /// <summary>
     /// Hands the element out as the pool does, on screen away from the swipe point.
     /// </summary>
@@ -34,7 +27,7 @@ public class ElementTests
     [InlineData(-1, -1.2f)]
     public void EggTapPlaysItsSoundAndSendsTheBirdToTheMirroredSide(int mirror, float side)
     {
-        MainController game = Game();
+        MainController game = TestGame.Start();
         GameObject egg = Place(game.EggContainer);
         egg.transform.localScale = new Vector3(mirror, 1, 1);
         Host.Tap("Egg");
@@ -50,7 +43,7 @@ public class ElementTests
     [Fact]
     public void BirdFliesOnItsWaveAndATapBurstsTheFeathers()
     {
-        MainController game = Game();
+        MainController game = TestGame.Start();
         var bird = game.BirdContainer;
         bird.BirdFly(new Vector3(-0.5f, 0, 0), true);
         Engine.Run(1.5f);
@@ -79,7 +72,7 @@ public class ElementTests
     [Fact]
     public void BugTapPlaysItsSoundAndClickAnimation()
     {
-        MainController game = Game();
+        MainController game = TestGame.Start();
         Place(game.Bug2Container);
         Host.Tap("Bug2");
         Assert.Equal(1, Plays("BugSound"));
@@ -92,7 +85,7 @@ public class ElementTests
     [Fact]
     public void HollowTapPlaysTheSquirrelAndLosesTheRound()
     {
-        MainController game = Game();
+        MainController game = TestGame.Start();
         Host.Swipe(2, 48);
         var hollow = game.HollowContainer;
         hollow.InitElement();
@@ -111,7 +104,7 @@ public class ElementTests
     [Fact]
     public void HollowWithACollectedAcornShowsTheAcornAndUsesItUp()
     {
-        MainController game = Game();
+        MainController game = TestGame.Start();
         game.AcornCollected = true;
         var hollow = game.HollowContainer;
         hollow.InitElement();
@@ -126,7 +119,7 @@ public class ElementTests
     [Fact]
     public void AcornTapCollectsItAndTheIconShowsFull()
     {
-        MainController game = Game();
+        MainController game = TestGame.Start();
         Host.Swipe(2, 48);
         Place(game.AcornContainer);
         Host.Tap("Acorn");
@@ -139,7 +132,7 @@ public class ElementTests
     [Fact]
     public void EveryTwoHundredPointsStartSixSecondsOfAutoAcorn()
     {
-        MainController game = Game();
+        MainController game = TestGame.Start();
         Host.Swipe(12, 110);
         Assert.True(int.Parse(game.GameScore.text.Replace(" ", string.Empty)) > 200);
         Assert.True(game.AutoAcorn);
@@ -153,7 +146,7 @@ public class ElementTests
     [Fact]
     public void RocketTapFliesTheSquirrelUpWithAStarTrail()
     {
-        MainController game = Game();
+        MainController game = TestGame.Start();
         Host.Swipe(2, 48);
         Place(game.RacketaContainer);
         Host.Tap("Racketa");

@@ -6,21 +6,10 @@ using Xunit;
 
 public class RoundTests
 {
-    private static MainController StartGame(string savedRecord = null)
-    {
-        PlayerPrefs.DeleteAll();
-        if (savedRecord != null)
-        {
-            PlayerPrefs.SetString("KeyRecord", savedRecord);
-        }
-        Host.Start(1080, 1920);
-        return Scenes.Game;
-    }
-
     [Fact]
     public void RoundClimbsLosesAndShowsTheScoreAndTheSavedRecord()
     {
-        MainController game = StartGame();
+        MainController game = TestGame.Start();
         Assert.False(game.StartedGame());
 
         Host.Swipe(3, 48);
@@ -48,7 +37,7 @@ public class RoundTests
     [InlineData("drag down")]
     public void RoundIsLostByTheLossRules(string rule)
     {
-        MainController game = StartGame();
+        MainController game = TestGame.Start();
         Host.Swipe(2, 48);
         switch (rule)
         {
@@ -74,7 +63,7 @@ public class RoundTests
     [Fact]
     public void LowerScoreKeepsTheOldRecord()
     {
-        MainController game = StartGame("500");
+        MainController game = TestGame.Start("500");
         Host.Swipe(2, 48);
         Engine.Run(2);
         Assert.Equal("500", game.RecordScore.text);

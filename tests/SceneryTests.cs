@@ -7,17 +7,10 @@ using Xunit;
 
 public class SceneryTests
 {
-    private static MainController Game()
-    {
-        PlayerPrefs.DeleteAll();
-        Host.Start(1080, 1920);
-        return Scenes.Game;
-    }
-
     [Fact]
     public void CloudsBackTreesBoughsAndRecordsScrollWithTheClimb()
     {
-        MainController game = Game();
+        MainController game = TestGame.Start();
         game.Leaders.AllUsers.Add(30, "Ann");
         Host.Swipe(2, 48);
         float near = game.Clounds[0].transform.localPosition.y;
@@ -59,7 +52,7 @@ public class SceneryTests
     [Fact]
     public void EachLossFallBurstsTheFoliage()
     {
-        Game();
+        TestGame.Start();
         for (int round = 0; round < 2; round++)
         {
             Host.Swipe(2, 48);
@@ -89,7 +82,7 @@ public class SceneryTests
     [Fact]
     public void HintStrokesThreeTimesEachFingerWhenNoTouchAndNeverOverAWindow()
     {
-        MainController game = Game();
+        MainController game = TestGame.Start();
         HelpAnimationController help = game.HelpController;
         bool left = false;
         bool right = false;
