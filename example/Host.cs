@@ -68,7 +68,10 @@ namespace Example
             Console.WriteLine("> " + line);
             try
             {
-                Execute(words);
+                if (Execute(words))
+                {
+                    Report();
+                }
             }
             catch (ArgumentException e)
             {
@@ -76,7 +79,10 @@ namespace Example
             }
         }
 
-        private static void Execute(string[] words)
+        /// <summary>
+        /// Runs a command; false for those that print their own answer.
+        /// </summary>
+        private static bool Execute(string[] words)
         {
             switch (words[0])
             {
@@ -104,15 +110,16 @@ namespace Example
                     break;
                 case "player":
                     PlayGamesPlatform.AddPlayer(words[1], long.Parse(words[2]), words.Length > 3 && words[3] == "friend");
-                    break;
+                    Console.WriteLine("on the board: " + words[1] + " " + words[2]);
+                    return false;
                 case "state":
                     Console.Write(State());
-                    return;
+                    return false;
                 default:
                     Console.WriteLine("unknown command: " + words[0]);
-                    return;
+                    return false;
             }
-            Report();
+            return true;
         }
 
         private static float Number(string text)
@@ -259,6 +266,9 @@ namespace Example
             text.AppendLine("addresses opened: " + string.Join(", ", Application.OpenedUrls));
             if (game.Leaders != null)
             {
+                text.AppendLine("record lines: " + string.Join(", ", Engine.Objects.Where(o => o.name == "Record(Clone)" && o.activeSelf)
+                    .Select(o => o.GetComponent<RecordInfo>()).Select(r => (r.LeftLabel.gameObject.activeSelf ? r.LeftLabel.text : r.RightLabel.text) + " at " + ScreenPoint(r.transform.position))));
+                text.AppendLine("achievements: " + (PlayGamesPlatform.Instance == null ? string.Empty : string.Join(", ", PlayGamesPlatform.Instance.Achievements)));
                 text.AppendLine("leaderboard names: " + string.Join(", ", game.Leaders.AllUsers.Select(u => u.Key + " " + u.Value)));
             }
             return text.ToString();

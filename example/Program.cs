@@ -4,7 +4,8 @@ namespace Example
 {
     /// <summary>
     /// Starts the game (option --screen WxH, default 1080x1920), then runs the commands read from
-    /// standard input, one a line.
+    /// standard input, one a line; leading `player` lines put scores on the board before the game
+    /// starts and signs in.
     /// </summary>
     public static class Program
     {
@@ -19,11 +20,17 @@ namespace Example
                 width = int.Parse(size[0]);
                 height = int.Parse(size[1]);
             }
-            Host.Start(width, height);
-            string line;
-            while ((line = Console.ReadLine()) != null)
+            string line = Console.ReadLine();
+            while (line != null && line.StartsWith("player "))
             {
                 Host.Run(line);
+                line = Console.ReadLine();
+            }
+            Host.Start(width, height);
+            while (line != null)
+            {
+                Host.Run(line);
+                line = Console.ReadLine();
             }
         }
     }

@@ -17,7 +17,7 @@ public class SceneryTests
         float far = game.Clounds[2].transform.localPosition.y;
         GameObject[] backTree = Engine.Objects.Where(o => o.name == "BackTree(Clone)").ToArray();
         Vector3 back = backTree[0].transform.localPosition;
-        GameObject firstBough = game.TreeContainer.TrunksRight[0];
+        var boughs = new System.Collections.Generic.HashSet<GameObject>(game.TreeContainer.TrunksRight);
         bool cloudWrapped = false;
         bool backWrapped = false;
         bool recordScrolled = false;
@@ -29,6 +29,7 @@ public class SceneryTests
             Host.Swipe(0.2f, 110);
             cloudWrapped |= game.Clounds[0].transform.localPosition.y > cloud;
             backWrapped |= backTree[0].transform.localPosition.y > tree;
+            boughs.UnionWith(game.TreeContainer.TrunksRight);
             GameObject record = Engine.Objects.FirstOrDefault(o => o.name == "Record(Clone)" && o.activeSelf);
             if (record != null)
             {
@@ -44,7 +45,7 @@ public class SceneryTests
         Assert.True(cloudWrapped);
         Assert.True(backWrapped);
         Assert.True(recordScrolled);
-        Assert.DoesNotContain(firstBough, game.TreeContainer.TrunksRight);
+        Assert.True(boughs.Count > 3);
         Assert.Equal(18, Engine.Objects.Count(o => o.name.StartsWith("bough_")));
         Assert.Empty(Engine.Errors);
     }

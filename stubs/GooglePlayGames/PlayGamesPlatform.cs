@@ -1,6 +1,7 @@
 // Stand-in for Google Play Games (sign-in, leaderboard, achievements): one leaderboard kept in
-// memory, with the local player signed in at once. Other players come only from AddPlayer (the
-// host's `player` command or a test). Callbacks answer at once.
+// memory for the process, as the service keeps it across the game's starts; the local player
+// signs in at once. Other players come only from AddPlayer (the host's `player` command or a
+// test). Callbacks answer at once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -102,6 +103,7 @@ namespace GooglePlayGames
         }
 
         private static readonly List<Player> Players = new List<Player>();
+        private static readonly Player Local = new Player { id = LocalId, userName = "Me", Friend = true };
 
         public static PlayGamesPlatform Instance { get; private set; }
 
@@ -110,11 +112,9 @@ namespace GooglePlayGames
         /// </summary>
         public readonly List<string> Achievements = new List<string>();
 
-        private readonly Player _local = new Player { id = LocalId, userName = "Me", Friend = true };
-
         public ILocalUser localUser
         {
-            get { return this._local; }
+            get { return Local; }
         }
 
         public static PlayGamesPlatform Activate()
@@ -138,22 +138,35 @@ namespace GooglePlayGames
             Players.Add(new Player { id = "player" + Players.Count, userName = name, Best = score, Friend = friend });
         }
 
+        /// <summary>
+        /// Empties the board (a test's part).
+        /// </summary>
         public static void Reset()
         {
             Players.Clear();
+            Local.Best = null;
+            Restart();
+        }
+
+        /// <summary>
+        /// A new start of the game: signed out, the board kept.
+        /// </summary>
+        internal static void Restart()
+        {
+            Local.SignedIn = false;
             Instance = null;
         }
 
         private IEnumerable<Player> Board(LeaderboardCollection collection)
         {
-            return Players.Concat(new[] { this._local })
+            return Players.Concat(new[] { Local })
                 .Where(p => p.Best != null && (collection == LeaderboardCollection.Public || p.Friend))
                 .OrderByDescending(p => p.Best.Value);
         }
 
         public void LoadScores(string leaderboardId, Action<IScore[]> callback)
         {
-            callback(this._local.SignedIn ? this.Board(LeaderboardCollection.Public).ToArray() : new IScore[0]);
+            callback(Local.SignedIn ? this.Board(LeaderboardCollection.Public).ToArray() : new IScore[0]);
         }
 
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
@@ -162,13 +175,18 @@ namespace GooglePlayGames
             int index = 0;
             if (start == LeaderboardStart.PlayerCentered)
             {
-                index = Math.Max(0, this.Board(collection).ToList().IndexOf(this._local) - rowCount / 2);
+                index = Math.Max(0, this.Board(collection).ToList().IndexOf(Local) - rowCount / 2);
             }
             callback(this.Page(collection, index, rowCount));
         }
 
         public void LoadMoreScores(ScorePageToken token, int rowCount, Action<LeaderboardScoreData> callback)
         {
+            if (token == null)
+            {
+                callback(new LeaderboardScoreData { Scores = new IScore[0] });
+                return;
+            }
             int index = token.Forward ? token.Index : Math.Max(0, token.Index - rowCount);
             int count = token.Forward ? rowCount : token.Index - index;
             callback(this.Page(token.Collection, index, count));
@@ -176,7 +194,7 @@ namespace GooglePlayGames
 
         private LeaderboardScoreData Page(LeaderboardCollection collection, int index, int count)
         {
-            if (!this._local.SignedIn)
+            if (!Local.SignedIn)
             {
                 return new LeaderboardScoreData { Scores = new IScore[0] };
             }
@@ -195,7 +213,7 @@ namespace GooglePlayGames
 
         public void LoadUsers(string[] userIds, Action<IUserProfile[]> callback)
         {
-            callback(Players.Concat(new[] { this._local }).Where(p => userIds.Contains(p.id)).ToArray());
+            callback(Players.Concat(new[] { Local }).Where(p => userIds.Contains(p.id)).ToArray());
         }
 
         /// <summary>
@@ -203,20 +221,20 @@ namespace GooglePlayGames
         /// </summary>
         public void ReportScore(long score, string board, Action<bool> callback)
         {
-            if (this._local.SignedIn && (this._local.Best == null || score > this._local.Best))
+            if (Local.SignedIn && (Local.Best == null || score > Local.Best))
             {
-                this._local.Best = score;
+                Local.Best = score;
             }
-            callback(this._local.SignedIn);
+            callback(Local.SignedIn);
         }
 
         public void ReportProgress(string achievementId, double progress, Action<bool> callback)
         {
-            if (this._local.SignedIn)
+            if (Local.SignedIn)
             {
                 this.Achievements.Add(achievementId);
             }
-            callback(this._local.SignedIn);
+            callback(Local.SignedIn);
         }
 
         /// <summary>
