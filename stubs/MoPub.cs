@@ -1,5 +1,6 @@
 // Stand-in for the MoPub plugin (MoPub, MoPubManager): no ad network is reached. A request answers
-// a frame later (failed for an empty id); showing prints the unit, raises shown, then dismissed.
+// a frame later (failed for an empty id); showing prints the unit, raises shown, then dismissed at
+// once, as no one looks at it.
 using System;
 using UnityEngine;
 
@@ -7,6 +8,7 @@ public static class MoPub
 {
     public static void requestInterstitialAd(string adUnitId)
     {
+        Console.WriteLine("mopub interstitial requested: " + adUnitId);
         Engine.Later(() => MoPubManager.Raise(string.IsNullOrEmpty(adUnitId)
             ? MoPubManager.onInterstitialFailedEvent
             : MoPubManager.onInterstitialLoadedEvent));
@@ -16,7 +18,7 @@ public static class MoPub
     {
         Console.WriteLine("mopub interstitial shown: " + adUnitId);
         MoPubManager.Raise(MoPubManager.onInterstitialShownEvent);
-        Engine.Later(() => MoPubManager.Raise(MoPubManager.onInterstitialDismissedEvent));
+        MoPubManager.Raise(MoPubManager.onInterstitialDismissedEvent);
     }
 }
 

@@ -1,4 +1,9 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using Assets.Sources.Scripts;
 using Assets.Sources.Scripts.Controll;
 using Example;
@@ -11,6 +16,47 @@ using UnityEngine;
 /// </summary>
 public static class TestGame
 {
+    /// <summary>
+    /// The ad settings that the local server answers to any request.
+    /// </summary>
+    public static string AdJson = "{}";
+
+    /// <summary>
+    /// The requests answered so far.
+    /// </summary>
+    public static int Served;
+
+    /// <summary>
+    /// Every HTTP request of the game goes through http_proxy to a server on this machine.
+    /// </summary>
+    static TestGame()
+    {
+        var server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port);
+        new Thread(() =>
+        {
+            while (true)
+            {
+                using (TcpClient client = server.AcceptTcpClient())
+                using (NetworkStream stream = client.GetStream())
+                {
+                    var request = new StringBuilder();
+                    var buffer = new byte[4096];
+                    while (!request.ToString().Contains("\r\n\r\n"))
+                    {
+                        request.Append(Encoding.ASCII.GetString(buffer, 0, stream.Read(buffer, 0, buffer.Length)));
+                    }
+                    byte[] body = Encoding.UTF8.GetBytes(AdJson);
+                    byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+                    stream.Write(head, 0, head.Length);
+                    stream.Write(body, 0, body.Length);
+                    Interlocked.Increment(ref Served);
+                }
+            }
+        }) { IsBackground = true }.Start();
+    }
+
     public static MainController Start(string savedRecord = null, params string[] players)
     {
         PlayerPrefs.DeleteAll();

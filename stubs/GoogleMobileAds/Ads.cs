@@ -1,6 +1,6 @@
 // Stand-in for the AdMob plugin's interstitial (GoogleMobileAds.Api): no ad service is reached.
-// LoadAd answers a frame later (failed for an empty unit id); Show prints the unit and the ad is
-// closed a frame later.
+// LoadAd answers a frame later (failed for an empty unit id); Show prints the unit, and with no
+// one to look at it the ad is closed at once.
 using System;
 using UnityEngine;
 
@@ -37,6 +37,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
+            Console.WriteLine("admob interstitial requested: " + this._adUnitId);
             Engine.Later(() =>
             {
                 this._loaded = !string.IsNullOrEmpty(this._adUnitId);
@@ -57,13 +58,10 @@ namespace GoogleMobileAds.Api
         {
             Console.WriteLine("admob interstitial shown: " + this._adUnitId);
             this._loaded = false;
-            Engine.Later(() =>
+            if (this.AdClosed != null)
             {
-                if (this.AdClosed != null)
-                {
-                    this.AdClosed(this, EventArgs.Empty);
-                }
-            });
+                this.AdClosed(this, EventArgs.Empty);
+            }
         }
 
         public void Destroy()
