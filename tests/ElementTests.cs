@@ -1,6 +1,7 @@
 using System.Linq;
 using Assets.Sources.Scripts;
 using Assets.Sources.Scripts.Controll;
+using Assets.Sources.Scripts.Hollow;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -15,6 +16,15 @@ public class ElementTests
         element.InitElement();
         element.ElementInfoObject.transform.position = new Vector3(x, 0.3f, 0);
         return element.ElementInfoObject.gameObject;
+    }
+
+    private static HollowAnimation PlaceHollow(MainController game)
+    {
+        HollowAnimation hollow = game.HollowContainer;
+        hollow.InitElement();
+        hollow.HollowElementInfo.transform.position = new Vector3(0.2f, 0.3f, 0);
+        hollow.HollowElementInfo.gameObject.SetActive(true);
+        return hollow;
     }
 
     private static int Plays(string sound)
@@ -87,10 +97,7 @@ public class ElementTests
     {
         MainController game = TestGame.Start();
         Host.Swipe(2, 48);
-        var hollow = game.HollowContainer;
-        hollow.InitElement();
-        hollow.HollowElementInfo.transform.position = new Vector3(0.2f, 0.3f, 0);
-        hollow.HollowElementInfo.gameObject.SetActive(true);
+        HollowAnimation hollow = PlaceHollow(game);
         Host.Tap("Hollow");
         Assert.Equal(1, Plays("AccornInSound"));
         Engine.Run(0.3f);
@@ -106,10 +113,7 @@ public class ElementTests
     {
         MainController game = TestGame.Start();
         game.AcornCollected = true;
-        var hollow = game.HollowContainer;
-        hollow.InitElement();
-        hollow.HollowElementInfo.transform.position = new Vector3(0.2f, 0.3f, 0);
-        hollow.HollowElementInfo.gameObject.SetActive(true);
+        HollowAnimation hollow = PlaceHollow(game);
         Assert.False(hollow.HollowElementInfo.HollowButton.gameObject.activeSelf);
         Engine.Run(0.3f);
         Assert.Equal("DuploAcorn4", hollow.HollowElementInfo.Full.spriteName);

@@ -7,15 +7,8 @@ public class UIWidget : MonoBehaviour
 {
     public enum Pivot
     {
-        TopLeft,
-        Top,
-        TopRight,
-        Left,
         Center,
         Right,
-        BottomLeft,
-        Bottom,
-        BottomRight,
     }
 
     public int width = 100;

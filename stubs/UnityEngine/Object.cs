@@ -90,10 +90,6 @@ namespace UnityEngine
 
         public bool isStatic;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -139,12 +135,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            return (T)this.AddComponent(typeof(T));
-        }
-
-        public Component AddComponent(Type type)
-        {
-            var component = (Component)Activator.CreateInstance(type);
+            var component = Activator.CreateInstance<T>();
             Engine.Attach(this, component);
             Engine.UpdateLifecycle(this, false);
             return component;
@@ -339,16 +330,6 @@ namespace UnityEngine
                 this.eulerAngles = worldAngles;
                 Engine.UpdateLifecycle(this.gameObject);
             }
-        }
-
-        public int childCount
-        {
-            get { return this._children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return this._children[index];
         }
     }
 }

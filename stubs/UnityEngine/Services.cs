@@ -54,8 +54,8 @@ namespace UnityEngine
 
     public enum TextureWrapMode
     {
-        Repeat,
         Clamp,
+        Repeat,
     }
 
     public static class Resources
