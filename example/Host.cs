@@ -73,9 +73,9 @@ namespace Example
                     Report();
                 }
             }
-            catch (ArgumentException e)
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
             {
-                Console.WriteLine(e.Message);
+                Console.WriteLine("cannot run '" + line + "': " + e.Message);
             }
         }
 
@@ -175,18 +175,13 @@ namespace Example
             {
                 yield return collider;
             }
-            foreach (GameObject child in Engine.Objects.Where(o => o.activeInHierarchy && o != go && IsUnder(o.transform, go.transform)))
+            foreach (GameObject child in Engine.Objects.Where(o => o.activeInHierarchy && o.transform.parent == go.transform))
             {
                 foreach (BoxCollider inner in Colliders(child))
                 {
                     yield return inner;
                 }
             }
-        }
-
-        private static bool IsUnder(Transform child, Transform parent)
-        {
-            return child.parent == parent;
         }
 
         public static Vector2 ScreenPoint(Vector3 world)

@@ -137,14 +137,19 @@ public class ElementTests
     public void EveryTwoHundredPointsStartSixSecondsOfAutoAcorn()
     {
         MainController game = TestGame.Start();
-        Host.Swipe(12, 110);
-        Assert.True(int.Parse(game.GameScore.text.Replace(" ", string.Empty)) > 200);
-        Assert.True(game.AutoAcorn);
+        while (!game.AutoAcorn)
+        {
+            Host.Swipe(0.1f, 110);
+        }
+        Assert.InRange(int.Parse(game.GameScore.text), 201, 205);
         string icon = game.ScoreAcornInfo.AcornTexture.mainTexture.name;
-        Host.Swipe(0.16f, 110);
+        Host.Swipe(0.16f, 48);
         Assert.NotEqual(icon, game.ScoreAcornInfo.AcornTexture.mainTexture.name);
-        Host.Swipe(6, 20);
+        Host.Swipe(5.6f, 48);
+        Assert.True(game.AutoAcorn);
+        Host.Swipe(0.4f, 48);
         Assert.False(game.AutoAcorn);
+        Assert.True(game.StartedGame());
     }
 
     [Fact]
