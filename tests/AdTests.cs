@@ -12,7 +12,8 @@ public class AdTests
     private static string Json(string networks, string admobKey, string admobUnit)
     {
         return "{\"network_phone\": [" + networks + "], \"banners\": {\"iad\": {\"phone\": \"iad-unit\"}, "
-            + "\"admob\": {\"tablet\": \"admob-tablet\", \"" + admobKey + "\": \"" + admobUnit + "\"}, \"mopub_mediation\": {\"phone\": \"mopub-unit\"}}}";
+            + "\"admob\": {\"tablet\": \"admob-tablet\", \"" + admobKey + "\": \"" + admobUnit + "\"}, \"mopub_mediation\": {\"phone\": \"mopub-unit\"}, "
+            + "\"mopub_mediation_millennial\": {\"phone\": \"millennial-unit\"}}}";
     }
 
     /// <summary>
@@ -64,9 +65,9 @@ public class AdTests
     [Fact]
     public void NetworkThatFailsToLoadHandsOnToTheNext()
     {
-        string printed = CloseFinalWindowThreeTimes(Json("\"admob\", \"mopub_mediation\"", "phone", string.Empty));
+        string printed = CloseFinalWindowThreeTimes(Json("\"admob\", \"mopub_mediation_millennial\"", "phone", string.Empty));
         Assert.DoesNotContain("admob interstitial shown", printed);
-        Assert.Contains("mopub interstitial shown: mopub-unit", printed);
+        Assert.Contains("mopub interstitial shown: millennial-unit", printed);
     }
 
     [Fact]

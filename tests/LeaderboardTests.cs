@@ -70,7 +70,6 @@ public class LeaderboardTests
         string[] others = Enumerable.Range(1, 200).Select(i => "P" + i + " " + (20 * i)).ToArray();
         game = TestGame.Start(null, others);
         Engine.Run(0.6f);
-        Assert.Contains(1520, game.Leaders.AllUsers.Keys);
-        Assert.DoesNotContain(1500, game.Leaders.AllUsers.Keys);
+        Assert.Equal(Enumerable.Range(1, 200).Select(i => 20 * i), game.Leaders.AllUsers.Keys);
     }
 }

@@ -10,6 +10,7 @@ public class RoundTests
     public void RoundClimbsLosesAndShowsTheScoreAndTheSavedRecord()
     {
         MainController game = TestGame.Start();
+        Assert.True(Scenes.Loading.LoaderProgres.fillAmount > 0.8f);
         Assert.False(game.StartedGame());
 
         Host.Swipe(3, 48);

@@ -1,4 +1,5 @@
 using System.Linq;
+using Assets.Sources.Scripts;
 using Assets.Sources.Scripts.Controll;
 using Assets.Sources.Scripts.Help;
 using Example;
@@ -13,6 +14,11 @@ public class SceneryTests
         MainController game = TestGame.Start();
         game.Leaders.AllUsers.Add(30, "Ann");
         Host.Swipe(2, 48);
+        for (int i = 0; i < 8; i++)
+        {
+            Host.Swipe(0.2f, 48);
+            Engine.Run(0.56f);
+        }
         float near = game.Clounds[0].transform.localPosition.y;
         float far = game.Clounds[2].transform.localPosition.y;
         GameObject[] backTree = Engine.Objects.Where(o => o.name == "BackTree(Clone)").ToArray();
@@ -47,6 +53,8 @@ public class SceneryTests
         Assert.True(recordScrolled);
         Assert.True(boughs.Count > 3);
         Assert.Equal(18, Engine.Objects.Count(o => o.name.StartsWith("bough_")));
+        int held = game.TreeContainer.TrunksRight.Concat(game.TreeContainer.TrunksLeft).Count(o => o.name.StartsWith("bough_"));
+        Assert.Equal(held, Engine.Objects.Count(o => o.name.StartsWith("bough_") && o.GetComponent<ActiveInfo>().ElementActive));
         Assert.Empty(Engine.Errors);
     }
 

@@ -170,7 +170,7 @@ namespace Assets.Sources.Scripts {
         }
 
         private void OnInterstitialLoadedEvent() {
-            this._currentAdb = _mopub;
+            this._currentAdb = this._adbs[this._indexMediate - 1].NameAdb;
         }
         private void OnInterstitialShownEvent() {
             this.NextMediate();

@@ -183,7 +183,7 @@ namespace Assets.Sources.Scripts
                     {
                         if (data.Valid)
                         {
-                            // This first page is not added itself; only the next 25 rows are.
+                            // This first page is not added itself; the rows after it are read 25 at a time.
                             GetNextPage(data, 25, true);
                         }
                     });
@@ -249,7 +249,7 @@ namespace Assets.Sources.Scripts
                     if (more.Scores.Length > 0)
                     {
                         if (global)
-                            AddDataGlobal(more, true);
+                            AddDataGlobal(more, false);
                         else AddDataFiends(more);
                     }
                 }
@@ -265,7 +265,7 @@ namespace Assets.Sources.Scripts
                     if (more.Scores.Length > 0)
                     {
                         if (global)
-                            AddDataGlobal(more, false);
+                            AddDataGlobal(more, true);
                         else AddDataFiends(more);
                     }
                 }

@@ -511,7 +511,7 @@ namespace Assets.Sources.Scripts
                     while (true)
                     {
                         var element = _poolBoughs.GetElement(ElemetsType.Bough);
-                        if (!InList(element.name))
+                        if (!InList(element.name) || element == Trunks[i])
                         {
                             Trunks[i] = element;
                             break;

@@ -27,7 +27,7 @@ namespace Assets.Sources.Scripts.Loaging
             while (!async.isDone)
             {
                 ProgresLoading(async.progress);
-                yield return async;
+                yield return null;
             }
         }
 
