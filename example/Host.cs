@@ -241,7 +241,7 @@ namespace Example
             text.AppendLine("acorn icon: " + (game.ScoreAcornInfo.gameObject.activeSelf ? game.ScoreAcornInfo.AcornTexture.mainTexture.name : "hidden"));
             TreeAnimationElements tree = game.TreeContainer;
             int boughs = tree.TrunksLeft.Concat(tree.TrunksRight).Count(b => b.activeInHierarchy && OnScreen(b.transform.position));
-            text.AppendLine("boughs on screen: " + boughs);
+            text.AppendLine("boughs on screen: " + boughs + "; rocket stars on screen: " + game.RacketaContainer.Stars.Count(s => s.gameObject.activeSelf && OnScreen(s.transform.position)));
             foreach (GameObject element in Elements(game).Where(e => e.activeInHierarchy))
             {
                 Vector2 point = ScreenPoint(element.transform.position);

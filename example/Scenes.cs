@@ -206,7 +206,7 @@ namespace Example
             game.RacketaContainer = ElementContainer<RacketaAnimation>(tree.gameObject, "Racketa");
             game.RacketaContainer.StarDistance = new Vector3(0, -0.3f, 0);
             game.RacketaContainer.DurationStar = 400;
-            for (int i = 1; i <= 5; i++)
+            for (int i = 1; i <= 25; i++)
             {
                 var star = Add<UITexture>(game.RacketaContainer.gameObject, "Star" + i);
                 star.mainTexture = (Texture)Resources.Load("4_GAME/Engine/Elements/Racketa/Star");

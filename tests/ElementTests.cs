@@ -157,7 +157,7 @@ public class ElementTests
     {
         MainController game = TestGame.Start();
         Host.Swipe(2, 48);
-        Place(game.RacketaContainer);
+        game.TreeContainer.TrunksRight[0] = Place(game.RacketaContainer);
         Host.Tap("Racketa");
         Assert.Equal(1, Plays("RacketaSound"));
         Assert.True(game.RacketFly());
@@ -167,7 +167,9 @@ public class ElementTests
         Host.Tap("Bug");
         Assert.Equal(0, Plays("BugSound"));
         int score = int.Parse(game.GameScore.text);
-        Engine.Run(4.5f);
+        Engine.Run(3.2f);
+        Assert.Contains(game.RacketaContainer.Stars, s => s.gameObject.activeSelf && Mathf.Abs(s.transform.position.x) < 0.5f && Mathf.Abs(s.transform.position.y) < 1);
+        Engine.Run(1.3f);
         Assert.True(game.RacketFly());
         Assert.True(game.StartedGame());
         Assert.True(int.Parse(game.GameScore.text) > score + 10);

@@ -22,10 +22,12 @@ namespace Assets.Sources.Scripts.Racketa
         public float DurationStar;
 
         private int _indexStar;
+        private Vector3 _starPoint;
 
         protected override void OnPressElement()
         {
             base.OnPressElement();
+            _starPoint = ElementInfoObject.transform.position;
             if (RacketaClick != null)
                 RacketaClick();
         }
@@ -37,7 +39,7 @@ namespace Assets.Sources.Scripts.Racketa
         }
 
         /// <summary>
-        /// Shows the next star at the rocket, then moves and fades it out.
+        /// Shows the next star where the rocket was tapped, then moves and fades it out.
         /// </summary>
         public void ShowStar()
         {
@@ -51,7 +53,7 @@ namespace Assets.Sources.Scripts.Racketa
             }
             star.gameObject.SetActive(true);
             star.alpha = 1;
-            Vector3 from = ElementInfoObject.transform.position;
+            Vector3 from = _starPoint;
             star.transform.position = from;
 
             animationStar = star.gameObject.AddComponent<Storyboard>();
