@@ -7,10 +7,10 @@ using Xunit;
 
 public class AnimationTests
 {
-    private static Storyboard Board(SimpleAnimationBase animation)
+    private static Storyboard Board(params SimpleAnimationBase[] animations)
     {
         var storyboard = new GameObject("animated").AddComponent<Storyboard>();
-        storyboard.Children.Add(animation);
+        storyboard.Children.AddRange(animations);
         storyboard.Begin();
         return storyboard;
     }
@@ -20,22 +20,25 @@ public class AnimationTests
     {
         Engine.Reset();
         float value = 0;
+        Vector3 position = Vector3.zero;
         bool completed = false;
-        var number = new DoubleAnimation { Duration = TimeSpan.FromSeconds(1), From = 10, To = 20, EasingFunction = new Linear { EasingMode = EasingMode.EaseIn } };
+        var number = new DoubleAnimation { Duration = TimeSpan.FromSeconds(0.4), From = 10, To = 20, EasingFunction = new QuadraticEase { EasingMode = EasingMode.EaseOut } };
         number.Tick += v => value = (float)v;
-        Storyboard storyboard = Board(number);
+        var move = new Vector3Animation { Duration = TimeSpan.FromSeconds(1), From = Vector3.zero, To = new Vector3(2, 4, 0), EasingFunction = new CubicEase { EasingMode = EasingMode.EaseIn } };
+        move.Tick += v => position = (Vector3)v;
+        Storyboard storyboard = Board(number, move);
         storyboard.Completed += (s, e) => completed = true;
-        Engine.Run(0.5f);
-        Assert.Equal(15f, value, 2);
-        Engine.Run(0.6f);
+        Engine.Run(0.2f);
+        Assert.Equal(17.5f, value, 2);
+        Engine.Run(0.3f);
         Assert.Equal(20f, value);
+        Assert.Equal(0.25f, position.x, 2);
+        Assert.Equal(0.5f, position.y, 2);
+        Assert.False(completed);
+        Engine.Run(0.6f);
+        Assert.Equal(new Vector3(2, 4, 0).ToString(), position.ToString());
         Assert.True(completed);
         Assert.True(storyboard == null);
-
-        Vector3 position = Vector3.zero;
-        var move = new Vector3Animation { Duration = TimeSpan.FromSeconds(0.4), From = Vector3.zero, To = new Vector3(2, 4, 0), EasingFunction = new CubicEase { EasingMode = EasingMode.EaseOut } };
-        move.Tick += v => position = (Vector3)v;
-        Board(move);
 
         float back = 0;
         var reverse = new DoubleAnimation { Duration = TimeSpan.FromSeconds(0.2), From = 0, To = 1, AutoReverse = true, EasingFunction = new Linear() };
@@ -50,7 +53,6 @@ public class AnimationTests
         Engine.Run(0.5f);
         Assert.Equal(0.5f, rotation.w, 2);
         Engine.Run(0.6f);
-        Assert.Equal(new Vector3(2, 4, 0).ToString(), position.ToString());
         Assert.Equal(0f, back);
         Assert.Equal(0f, rotation.w);
     }
@@ -59,7 +61,7 @@ public class AnimationTests
     [InlineData(typeof(QuadraticEase), EasingMode.EaseOut, 0.25f, 0.4375f)]
     [InlineData(typeof(QuadraticEase), EasingMode.EaseInOut, 0.25f, 0.125f)]
     [InlineData(typeof(QuadraticEase), EasingMode.EaseInOut, 0.75f, 0.875f)]
-    [InlineData(typeof(CubicEase), EasingMode.EaseOutIn, 0.5f, 0.5f)]
+    [InlineData(typeof(CubicEase), EasingMode.EaseOutIn, 0.25f, 0.4375f)]
     [InlineData(typeof(SineEase), EasingMode.EaseIn, 0.5f, 0.293f)]
     [InlineData(typeof(ExponentialEase), EasingMode.EaseIn, 0f, 0f)]
     [InlineData(typeof(ElasticEase), EasingMode.EaseIn, 1f, 1f)]
