@@ -1,6 +1,6 @@
 // Stand-in for the MoPub plugin (MoPub, MoPubManager): no ad network is reached. A request answers
-// a frame later (failed for an empty id); showing prints the unit, raises shown, then dismissed at
-// once, as no one looks at it.
+// a frame later (failed for an empty id); showing prints the unit, raises shown, then dismissed a
+// frame later, as no one looks at it.
 using System;
 using UnityEngine;
 
@@ -18,7 +18,7 @@ public static class MoPub
     {
         Console.WriteLine("mopub interstitial shown: " + adUnitId);
         MoPubManager.Raise(MoPubManager.onInterstitialShownEvent);
-        MoPubManager.Raise(MoPubManager.onInterstitialDismissedEvent);
+        Engine.Later(() => MoPubManager.Raise(MoPubManager.onInterstitialDismissedEvent));
     }
 }
 

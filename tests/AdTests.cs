@@ -54,12 +54,13 @@ public class AdTests
     }
 
     [Fact]
-    public void EveryThirdCloseShowsTheLoadedNetworkThenTheNextIsRequested()
+    public void EveryThirdCloseShowsTheLoadedNetworkThenOnceClosedTheFirstIsRequestedAgain()
     {
         string printed = CloseFinalWindowThreeTimes(Json("\"iad\", \"admob\", \"mopub_mediation\"", "phone", "admob-unit"));
         Assert.DoesNotContain("iad-unit", printed);
         Assert.Contains("admob interstitial shown: admob-unit", printed);
-        Assert.True(printed.IndexOf("mopub interstitial requested: mopub-unit") > printed.IndexOf("admob interstitial shown"));
+        Assert.Contains("admob interstitial requested: admob-unit", printed.Substring(printed.IndexOf("admob interstitial shown")));
+        Assert.DoesNotContain("mopub interstitial requested", printed);
     }
 
     [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for the AdMob plugin's interstitial (GoogleMobileAds.Api): no ad service is reached.
 // LoadAd answers a frame later (failed for an empty unit id); Show prints the unit, and with no
-// one to look at it the ad is closed at once.
+// one to look at it the ad is closed a frame later, as a player would close it after it appeared.
 using System;
 using UnityEngine;
 
@@ -58,10 +58,13 @@ namespace GoogleMobileAds.Api
         {
             Console.WriteLine("admob interstitial shown: " + this._adUnitId);
             this._loaded = false;
-            if (this.AdClosed != null)
+            Engine.Later(() =>
             {
-                this.AdClosed(this, EventArgs.Empty);
-            }
+                if (this.AdClosed != null)
+                {
+                    this.AdClosed(this, EventArgs.Empty);
+                }
+            });
         }
 
         public void Destroy()
