@@ -33,8 +33,8 @@ public class TreeBackAnimation : MonoBehaviour {
     public void StartPosition()
     {
         Center.transform.localPosition = Vector3.zero;
-        Top.transform.localPosition = new Vector3(0, -2048f, 0);
-        Botom.transform.localPosition = new Vector3(0, 2048f, 0);
+        Top.transform.localPosition = new Vector3(0, 2048f, 0);
+        Botom.transform.localPosition = new Vector3(0, -2048f, 0);
         Botom.SetActive(false);
         Center.SetActive(false);
         Top.SetActive(false);
@@ -68,6 +68,7 @@ public class TreeBackAnimation : MonoBehaviour {
             Botom = Center;
             Center = nextCenter;
             Top.transform.localPosition = Center.transform.localPosition + new Vector3(0,2048f,0);
+            Top.SetActive(true);
             Center.SetActive(true);
         }
         else if (Center.transform.localPosition.y > 2048f)
@@ -77,6 +78,7 @@ public class TreeBackAnimation : MonoBehaviour {
             Top = Center;
             Center = nextCenter;
             Botom.transform.localPosition = Center.transform.localPosition + new Vector3(0, -2048f, 0);
+            Botom.SetActive(true);
             Center.SetActive(true);
         }
 

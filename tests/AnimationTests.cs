@@ -1,5 +1,6 @@
 using System;
 using Assets.Sources.Scripts;
+using Assets.Sources.Scripts.Controll;
 using UnityEngine;
 using Xunit;
 
@@ -49,12 +50,18 @@ public class AnimationTests
         var turn = new QuaternionAnimation { Duration = TimeSpan.FromSeconds(1), From = new Quaternion(0, 0, 0, 1), To = new Quaternion(0, 0, 0, 0), EasingFunction = new Linear() };
         turn.Tick += v => rotation = (Quaternion)v;
         Board(turn);
+        Quaternion returned = new Quaternion();
+        var turnBack = new QuaternionAnimation { Duration = TimeSpan.FromSeconds(1), From = new Quaternion(0, 0, 0, 1), To = new Quaternion(0, 0, 0, 0), AutoReverse = true, EasingFunction = new Linear() };
+        turnBack.Tick += v => returned = (Quaternion)v;
+        Board(turnBack);
 
         Engine.Run(0.5f);
         Assert.Equal(0.5f, rotation.w, 2);
         Engine.Run(0.6f);
         Assert.Equal(0f, back);
         Assert.Equal(0f, rotation.w);
+        Engine.Run(0.4f);
+        Assert.Equal(0.48f, returned.w, 2);
     }
 
     [Theory]
@@ -65,6 +72,7 @@ public class AnimationTests
     [InlineData(typeof(SineEase), EasingMode.EaseIn, 0.5f, 0.293f)]
     [InlineData(typeof(ExponentialEase), EasingMode.EaseIn, 0f, 0f)]
     [InlineData(typeof(ElasticEase), EasingMode.EaseIn, 1f, 1f)]
+    [InlineData(typeof(CustomElasticEase), EasingMode.EaseIn, 0.9999f, 1f)]
     [InlineData(typeof(BounceEase), EasingMode.EaseIn, 0f, 0f)]
     [InlineData(typeof(BackEase), EasingMode.EaseIn, 0.42f, -0.1f)]
     public void EasingModesShapeTheProgress(Type easing, EasingMode mode, float progress, float expected)

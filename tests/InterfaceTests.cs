@@ -104,6 +104,9 @@ public class InterfaceTests
         Assert.InRange(music.volume, 0.1f, 0.45f);
         Engine.Run(0.6f);
         Assert.Equal(0.5f, music.volume, 3);
+        game.SoundFxContoll.AnimationMusic(1f);
+        Engine.Run(1.1f);
+        Assert.Equal(1f, music.volume, 3);
     }
 
     [Fact]

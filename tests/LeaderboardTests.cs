@@ -71,5 +71,11 @@ public class LeaderboardTests
         game = TestGame.Start(null, others);
         Engine.Run(0.6f);
         Assert.Equal(Enumerable.Range(1, 200).Select(i => 20 * i), game.Leaders.AllUsers.Keys);
+
+        TestGame.Start(null, others.Take(150).ToArray());
+        PlayGamesPlatform.Instance.ReportScore(220, string.Empty, success => { });
+        game = TestGame.Restart();
+        Engine.Run(0.6f);
+        Assert.Equal(Enumerable.Range(1, 99).Select(i => 20 * i), game.Leaders.AllUsers.Keys);
     }
 }

@@ -59,6 +59,25 @@ public class SceneryTests
     }
 
     [Fact]
+    public void BackTreeTilesStayATileApartAndTheOneOnScreenIsShown()
+    {
+        TestGame.Start();
+        var point = new Vector2(Screen.width * 0.1f, Screen.height * 0.2f);
+        for (int i = 0; i < 500; i++)
+        {
+            Input.touches = new[] { new Touch { fingerId = 0, position = point, deltaPosition = new Vector2(0, i == 0 ? 0 : -110), deltaTime = Engine.FrameTime, phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved } };
+            Engine.Frame();
+            GameObject[] tiles = Engine.Objects.Where(o => o.name == "BackTree(Clone)").Take(3).OrderBy(o => o.transform.localPosition.y).ToArray();
+            Assert.Equal(2048f, tiles[1].transform.localPosition.y - tiles[0].transform.localPosition.y, 0);
+            Assert.Equal(2048f, tiles[2].transform.localPosition.y - tiles[1].transform.localPosition.y, 0);
+            if (i > 200)
+            {
+                Assert.True(tiles.OrderBy(o => Mathf.Abs(o.transform.localPosition.y)).First().activeSelf);
+            }
+        }
+    }
+
+    [Fact]
     public void EachLossFallBurstsTheFoliage()
     {
         TestGame.Start();

@@ -66,14 +66,22 @@ public static class TestGame
         }
         MusicControll.State = null;
         FxControll.State = null;
-        foreach (string name in new[] { "IndexScoresUp", "IndexScoresDown" })
-        {
-            typeof(LeadersBoardController).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0UL);
-        }
         PlayGamesPlatform.Reset();
         foreach (string player in players)
         {
             Host.Run("player " + player);
+        }
+        return Restart();
+    }
+
+    /// <summary>
+    /// A new process on the same phone: the preferences and the leaderboard stay.
+    /// </summary>
+    public static MainController Restart()
+    {
+        foreach (string name in new[] { "IndexScoresUp", "IndexScoresDown" })
+        {
+            typeof(LeadersBoardController).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0UL);
         }
         Host.Start(1080, 1920);
         return Scenes.Game;

@@ -219,6 +219,11 @@ namespace UnityEngine
         {
             return (float)Math.Pow(f, p);
         }
+
+        public static float Clamp01(float value)
+        {
+            return Math.Min(Math.Max(value, 0f), 1f);
+        }
     }
 
     public struct Rect

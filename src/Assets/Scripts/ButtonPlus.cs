@@ -61,6 +61,19 @@ namespace Assets.Scripts
             StartCoroutine(_animationButton);
         }
 
+        /// <summary>
+        /// Restarts the flicker loop that OnDisable stopped; the first enable leaves it to Start.
+        /// </summary>
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (!string.IsNullOrEmpty(Sufix))
+            {
+                _animationButton = AnimationButton();
+                StartCoroutine(_animationButton);
+            }
+        }
+
         protected override void OnDisable()
         {
             base.OnDisable();

@@ -252,6 +252,10 @@ namespace Assets.Sources.Scripts
                             AddDataGlobal(more, false);
                         else AddDataFiends(more);
                     }
+                    else if (!global)
+                    {
+                        AddFriendToAllUsers();
+                    }
                 }
             });
         }
@@ -366,7 +370,7 @@ namespace Assets.Sources.Scripts
                     foreach (var score in data.Scores)
                     {
                         IUserProfile user = FindUser(usersRating, score.userID);
-                        if (!AnotherUsers.ContainsKey((int)score.value) && Mathf.Abs((int)(score.value - prevVal)) > IntervalValue)
+                        if (user != null && !AnotherUsers.ContainsKey((int)score.value) && Mathf.Abs((int)(score.value - prevVal)) > IntervalValue)
                         {
                             AnotherUsers.Add((int)score.value, user.userName);
                             prevVal = score.value;
@@ -432,7 +436,7 @@ namespace Assets.Sources.Scripts
         }
 
         /// <summary>
-        /// Friends are read in pages of 25 until no next-page token is left, then merged.
+        /// Friends are read in pages of 25 until no next-page token or no row is left, then merged.
         /// </summary>
         private void AddDataFiends(LeaderboardScoreData data)
         {
@@ -449,9 +453,10 @@ namespace Assets.Sources.Scripts
                         foreach (var score in data.Scores)
                         {
                             IUserProfile user = FindUser(usersRating, score.userID);
-                            // A repeated name keeps its first score; any exception ends the loop
-                            // for the rest of the page.
-                            if (!FriendUsers.ContainsKey(user.userName))
+                            // A repeated name keeps its first score, and a score whose profile was
+                            // not returned is skipped; any exception ends the loop for the rest of
+                            // the page.
+                            if (user != null && !FriendUsers.ContainsKey(user.userName))
                             {
                                 FriendUsers.Add(user.userName, (int) score.value);
                             }

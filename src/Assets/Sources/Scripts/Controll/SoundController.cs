@@ -165,7 +165,7 @@ namespace Assets.Sources.Scripts.Controll
 		
 		public void MusicVolumeByValue(float value)
 		{
-			MusicSource.volume=value%1;
+			MusicSource.volume=Mathf.Clamp01(value);
 		}
 		/// <summary>
 		/// Volume falls linearly from 0.5 at distance 0 toward a 0.05 floor. Example: screen height
@@ -205,7 +205,7 @@ namespace Assets.Sources.Scripts.Controll
 		public void AnimationMusic(float to)
 		{
 			var from=MusicSource.volume;
-			to=to%1;
+			to=Mathf.Clamp01(to);
 			if(_animatinMusic!=null)
 			{
 				Destroy(_animatinMusic);
