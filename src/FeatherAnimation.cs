@@ -40,7 +40,7 @@ public class FeatherAnimation : MonoBehaviour {
         if (_texture.mainTexture == null)
         {
             string sufix = Assets.Sources.Scripts.Controll.MainController.Instance.PathSufix;
-            Texture texture = (Resources.Load(sufix + PathTexture)) as Texture;
+            Texture texture = Resources.Load(sufix + PathTexture) as Texture;
             _texture.mainTexture = texture;
             _texture.height = texture.height;
             _texture.width = texture.width;

@@ -43,7 +43,7 @@ namespace Assets.Scripts
         protected override void LoadBg(string sufix)
         {
             base.LoadBg(sufix);
-            _textureFlicker = (Resources.Load(sufix + Path + TextureFlickerPath)) as Texture;
+            _textureFlicker = Resources.Load(sufix + Path + TextureFlickerPath) as Texture;
         }
 
         /// <summary>

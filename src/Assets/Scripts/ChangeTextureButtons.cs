@@ -47,14 +47,14 @@ namespace Assets.Scripts
             Sufix = sufix;
             if (TextureBg != null)
             {
-                TextureNormal = (Resources.Load(sufix + Path + Normal)) as Texture;
-                TexturePressed = (Resources.Load(sufix + Path + Pressed)) as Texture;
+                TextureNormal = Resources.Load(sufix + Path + Normal) as Texture;
+                TexturePressed = Resources.Load(sufix + Path + Pressed) as Texture;
                 TextureBg.mainTexture = TextureNormal;
                 // The button and collider take the normal texture's size, so the pressed texture
                 // is shown at that size.
                 TextureBg.height = TextureNormal.height;
                 TextureBg.width = TextureNormal.width;
-                Collider.size = new Vector3((float)TextureBg.width, (float)TextureBg.height);
+                Collider.size = new Vector3(TextureBg.width, TextureBg.height);
             }
         }
 

@@ -16,7 +16,7 @@ namespace Assets.Sources.Scripts {
         public Vector2 OriginalSizeBg;
 
         protected virtual void Start() {
-            this.TextureBg = (this.gameObject.GetComponent<UITexture>());
+            this.TextureBg = this.gameObject.GetComponent<UITexture>();
             if (TextureBg == null) {
                 TextureBg = gameObject.AddComponent<UITexture>();
             }

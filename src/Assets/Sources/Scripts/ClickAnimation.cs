@@ -44,7 +44,7 @@ namespace Assets.Sources.Scripts
 
         void SetTexture(int index)
         {
-            Texture texture = (Resources.Load(MainController.Instance.PathSufix + Paths[index])) as Texture;
+            Texture texture = Resources.Load(MainController.Instance.PathSufix + Paths[index]) as Texture;
             // A path that fails to load is skipped and the previous frame stays visible for that
             // step.
             if (texture != null)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using Assets.Sources.Scripts.Controll;
 using UnityEngine;
 
@@ -75,7 +74,7 @@ namespace Assets.Sources.Scripts
         /// For boughs, scans circularly from _indexElement with at most Count checks; each other
         /// type is a single shared object, re-initialised on every call.
         /// </summary>
-        public GameObject GetElement([Optional, DefaultParameterValue(TreeAnimationElements.ElemetsType.Bough)]TreeAnimationElements.ElemetsType type)
+        public GameObject GetElement(TreeAnimationElements.ElemetsType type = TreeAnimationElements.ElemetsType.Bough)
         {
             switch (type)
             {

@@ -454,19 +454,19 @@ namespace Assets.Sources.Scripts
             _animatinFall = gameObject.AddComponent<Storyboard>();
             var animFall = new DoubleAnimation() { Duration = TimeSpan.FromMilliseconds(400), From = from, To = to, BeginTime = TimeSpan.FromMilliseconds(0) };
             animFall.EasingFunction = new CustomElasticEase() { EasingMode = EasingMode.EaseOut };
-            animFall.Tick += new SimpleAnimationBase.AnimationTickEventHandler((object value) =>
+            animFall.Tick += value =>
             {
                 TrunkPattern.transform.localPosition = new Vector3(0, (float)value - shift, 0);
                 MainController.Instance.ContainerBgBot.transform.localPosition = new Vector3(MainController.Instance.ContainerBgBot.transform.localPosition.x, (float)value, 0);
-            });
+            };
 
-            _animatinFall.Completed += new EventHandler((object sender, EventArgs e) =>
+            _animatinFall.Completed += (sender, e) =>
             {
                 if (AnimationFallCompleted != null)
                 {
                     AnimationFallCompleted();
                 }
-            });
+            };
 
 
             _animatinFall.Children.Add(animFall);

@@ -33,9 +33,9 @@ namespace Assets.Sources.Scripts.Bird
         void LoadTexture()
         {
             string sufix = Controll.MainController.Instance.PathSufix;
-            Bird1 = (Resources.Load(sufix + "4_GAME/Engine/Elements/Bird/Bird1")) as Texture;
-            Bird2 = (Resources.Load(sufix + "4_GAME/Engine/Elements/Bird/Bird2")) as Texture;
-            Bird3 = (Resources.Load(sufix + "4_GAME/Engine/Elements/Bird/Bird3")) as Texture;
+            Bird1 = Resources.Load(sufix + "4_GAME/Engine/Elements/Bird/Bird1") as Texture;
+            Bird2 = Resources.Load(sufix + "4_GAME/Engine/Elements/Bird/Bird2") as Texture;
+            Bird3 = Resources.Load(sufix + "4_GAME/Engine/Elements/Bird/Bird3") as Texture;
             // Sized from the first frame only, so the three frames are expected to share its
             // dimensions.
             BirdHand.width = Bird1.width;

@@ -18,7 +18,7 @@ namespace Assets.Sources.Scripts.Controll
             float length = duration / 4f;
             // Shifts t to run from -1 to 0, so 2^(10t) grows from about 0.001 to 1.
             t--;
-            return -(Mathf.Pow(2f, 10f * t) * Mathf.Sin((t - length) * 6.28318548f / duration));
+            return -(Mathf.Pow(2f, 10f * t) * Mathf.Sin((t - length) * 2f * Mathf.PI / duration));
         }
     }
 }

@@ -64,12 +64,12 @@ namespace Assets.Sources.Scripts.Controll
             {
                 string path = State.Value ? PathEnabled : PathDisabled;
                 path = MainController.Instance.PathSufix + path;
-                Texture texture = (Resources.Load(path)) as Texture;
+                Texture texture = Resources.Load(path) as Texture;
                 _texture.mainTexture = texture;
                 _texture.height = texture.height;
                 _texture.width = texture.width;
 
-                _collider.size = new Vector3((float)_texture.width, (float)_texture.height);
+                _collider.size = new Vector3(_texture.width, _texture.height);
             }
 
             // Runs even without a texture, so the sound side follows State every time the

@@ -1003,7 +1003,7 @@ namespace Assets.Sources.Scripts.Controll
                     Leaders.AllUsers.Remove(currentRecord);
                 }
 
-                Leaders.AllUsers.Add(Convert.ToInt32(currentRecord), "[FFA07A]Me[-]");
+                Leaders.AllUsers.Add(currentRecord, "[FFA07A]Me[-]");
                 record = currentRecord;
 
                 SoundFxContoll.TopScorePlay();
