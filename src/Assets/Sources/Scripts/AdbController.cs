@@ -141,8 +141,7 @@ namespace Assets.Sources.Scripts {
         #region admob
 
         private void RequestInterstitialAdmob(string keyAdb) {
-            string adUnitId = keyAdb;
-            this._interstitial = new InterstitialAd(adUnitId);
+            this._interstitial = new InterstitialAd(keyAdb);
             AdRequest request = new AdRequest.Builder().Build();
             this._interstitial.LoadAd(request);
             this._interstitial.AdClosed +=
@@ -162,8 +161,7 @@ namespace Assets.Sources.Scripts {
         #region mopubs
 
         private void RequestInterstitialMopubs(string keyAdb) {
-            string adUnitId = keyAdb;
-            MoPub.requestInterstitialAd(adUnitId);
+            MoPub.requestInterstitialAd(keyAdb);
             MoPubManager.onInterstitialLoadedEvent += this.OnInterstitialLoadedEvent;
             MoPubManager.onInterstitialFailedEvent += this.OnInterstitialFailedEvent;
             MoPubManager.onInterstitialDismissedEvent += this.OnInterstitialDismissedEvent;

@@ -251,8 +251,7 @@ namespace Assets.Sources.Scripts
         private string Encoding(string userName)
         {
             byte[] encodedBytes = utf8.GetBytes(userName);
-            string s = utf8.GetString(encodedBytes);
-            return s;
+            return utf8.GetString(encodedBytes);
         }
 
         public void SetRecord(string nameUser)
@@ -327,8 +326,7 @@ namespace Assets.Sources.Scripts
                     RatioTrunkPattern = TrunkPattern.mainTexture.height*TrunkPattern.transform.localScale.y;
                 }
                 float currentValue = (TrunkPattern.uvRect.y - deltaPosition.y / RatioTrunkPattern.Value) %1;
-                Rect nextVector = new Rect(0, currentValue, 1, 1);
-                TrunkPattern.uvRect = nextVector;
+                TrunkPattern.uvRect = new Rect(0, currentValue, 1, 1);
             }
         }
 

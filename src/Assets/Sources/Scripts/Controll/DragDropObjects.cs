@@ -69,7 +69,6 @@ namespace Assets.Sources.Scripts.Controll
         private bool HitCollider(BoxCollider collider, out List<Touch> touches, bool lockedTouch)
         {
             touches = new List<Touch>();
-            bool result = false;
             foreach (Touch touch in Input.touches)
             {
                 RaycastHit hit;
@@ -90,7 +89,7 @@ namespace Assets.Sources.Scripts.Controll
                     }
                 }
             }
-            return result;
+            return false;
         }
 
 

@@ -779,11 +779,6 @@ namespace Assets.Sources.Scripts.Controll
                         if (Leaders.AllUsers.ContainsKey(score))
                         {
                             TreeContainer.SetRecord(Leaders.AllUsers[score]);
-                            string aa = string.Empty;
-                            foreach (var u in Leaders.AllUsers)
-                            {
-                                aa += u.Key + "  ;";
-                            }
                         }
                         GameScore.text = StringFormating.FormatingValue(_gameScore);
                         Leaders.ReportProgress(_gameScore);

@@ -10,9 +10,7 @@ namespace Assets.Sources.Scripts.Loaging
 
         public override void Awake()
         {
-            var sizeX = Screen.width;
-            var sizeY = Screen.height;
-            Vector2 screenInfo = new Vector2(sizeX, sizeY);
+            Vector2 screenInfo = new Vector2(Screen.width, Screen.height);
 
             // Must run before MainScene loads, because its objects read
             // SizeScreenConfigurator.ScreenInfo.
