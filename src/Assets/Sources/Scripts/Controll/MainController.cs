@@ -1118,7 +1118,7 @@ namespace Assets.Sources.Scripts.Controll
             }
             AutoAcorn = false;
             _stopPlayClimbVoice();
-            _speedLose = Screen.height*4/0.5f;
+            _speedLose = Screen.height*4/TimeFallLose;
             if (_distanceValue < -Screen.height*4)
             {
                 _distanceValue = -Screen.height*4;

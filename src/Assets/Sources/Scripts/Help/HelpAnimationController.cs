@@ -58,7 +58,7 @@ namespace Assets.Sources.Scripts.Help
 				// Last is read when the press ends, so it applies to the stroke just started.
 				// Counts 0 to 5 alternate between fingers, so 4 and 5 are last, giving three
 				// strokes each.
-				if(CountValueAnimation<4)
+				if(CountValueAnimation<MaxCountAnimation-2)
 					Left.Last=false;
 				else
 					Left.Last=true;
