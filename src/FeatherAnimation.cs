@@ -89,9 +89,9 @@ public class FeatherAnimation : MonoBehaviour {
         // from wherever that move ended.
         _animatinExpantion.Completed += (sender, e) =>
         {
-            Vector3 from_ = transform.position;
-            Vector3 to_ = from_ + FallDistance;
-            FallAnimation(from_, to_);
+            Vector3 fallFrom = transform.position;
+            Vector3 fallTo = fallFrom + FallDistance;
+            FallAnimation(fallFrom, fallTo);
 
 
             // The spin is measured from the captured start angle, not the current one, so each

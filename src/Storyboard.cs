@@ -61,20 +61,20 @@ public class Storyboard : MonoBehaviour
             return;
         }
 
-        // isOne stays true when no child is enabled, so an empty Children list completes on the
-        // first Update. An animation that ends during this frame is still counted as enabled, so
-        // completion follows one frame later.
-        bool isOne = true;
+        // noneEnabled stays true when no child is enabled, so an empty Children list completes on
+        // the first Update. An animation that ends during this frame is still counted as enabled,
+        // so completion follows one frame later.
+        bool noneEnabled = true;
         foreach (SimpleAnimationBase animation in this.Children)
         {
             if (animation.IsEnabled)
             {
-                isOne = false;
+                noneEnabled = false;
                 animation.OnTick(Time.deltaTime);
             }
         }
 
-        if (isOne)
+        if (noneEnabled)
         {
             this.IsEnabled = false;
             this.OnCompleted();

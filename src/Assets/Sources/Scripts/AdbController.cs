@@ -40,7 +40,7 @@ namespace Assets.Sources.Scripts {
 
         #endregion
 
-        private string FindByKeyName(string nameAdb) {
+        private string FindKeyByName(string nameAdb) {
             foreach (TypeAdb adb in this._adbs) {
                 if (adb.NameAdb == nameAdb) {
                     return adb.KeyAdb;
@@ -219,7 +219,7 @@ namespace Assets.Sources.Scripts {
                 this.NextMediate();
             } else {
                 if (this._showInterstitial.ContainsKey(this._currentAdb)) {
-                    this._showInterstitial[this._currentAdb].Invoke(this.FindByKeyName(this._currentAdb));
+                    this._showInterstitial[this._currentAdb].Invoke(this.FindKeyByName(this._currentAdb));
                     this._indexMediate = 0;
                 } else {
                     this.NextMediate();

@@ -24,12 +24,12 @@ namespace Assets.Sources.Scripts {
             // LoadBg sizes the widget to the texture first, and the maximize flags below then
             // override one or both dimensions, so this order matters.
             LoadBg(sufix);
-            Vector3 sizeScreen = SizeScreenConfigurator.ScreenInfo.SizeBg;
+            Vector3 sizeBg = SizeScreenConfigurator.ScreenInfo.SizeBg;
             if (MaxizeForHeight) {
-                TextureBg.height = (int)sizeScreen.y;
+                TextureBg.height = (int)sizeBg.y;
             }
             if (MaxizeForWidth) {
-                TextureBg.width = (int)sizeScreen.x;
+                TextureBg.width = (int)sizeBg.x;
             }
 
             if (RepeatMode) {

@@ -33,9 +33,9 @@ namespace Assets.Sources.Scripts
             {
                 // The big cloud mirrors randomly; a negative x scale marks it as on the left, for
                 // small clouds to read.
-                int colefficient = MainController.RandomFunc.Next(0, 2) == 0 ? -1 : 1;
+                int mirror = MainController.RandomFunc.Next(0, 2) == 0 ? -1 : 1;
                 MainController.Instance.BigCloundLeftPosition = false;
-                transform.localScale = new Vector3(transform.localScale.x * colefficient, transform.localScale.y, transform.localScale.y);
+                transform.localScale = new Vector3(transform.localScale.x * mirror, transform.localScale.y, transform.localScale.y);
                 if (transform.localScale.x < 0)
                 {
                     MainController.Instance.BigCloundLeftPosition = true;

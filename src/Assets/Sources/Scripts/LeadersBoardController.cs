@@ -224,7 +224,7 @@ namespace Assets.Sources.Scripts
                         // An empty friends list goes straight to merging and the global fetch.
                         if (data.Scores != null && data.Scores.Length > 0)
                         {
-                            AddDataFiends(data);
+                            AddDataFriends(data);
                         }
                         else
                         {
@@ -250,7 +250,7 @@ namespace Assets.Sources.Scripts
                     {
                         if (global)
                             AddDataGlobal(more, false);
-                        else AddDataFiends(more);
+                        else AddDataFriends(more);
                     }
                     else if (!global)
                     {
@@ -270,7 +270,7 @@ namespace Assets.Sources.Scripts
                     {
                         if (global)
                             AddDataGlobal(more, true);
-                        else AddDataFiends(more);
+                        else AddDataFriends(more);
                     }
                 }
             });
@@ -355,12 +355,12 @@ namespace Assets.Sources.Scripts
 
         private void AddDataGlobal(LeaderboardScoreData data, bool up)
         {
-            List<string> scores = new List<string>();
+            List<string> userIds = new List<string>();
             foreach (var score in data.Scores)
             {
-                scores.Add(score.userID);
+                userIds.Add(score.userID);
             }
-            PlayGamesPlatform.Instance.LoadUsers(scores.ToArray(),
+            PlayGamesPlatform.Instance.LoadUsers(userIds.ToArray(),
                 (usersRating) =>
                 {
                     // The last accepted score carries across pages, e.g. with a previous value of
@@ -383,17 +383,17 @@ namespace Assets.Sources.Scripts
 
             // Each direction loads until 100 rows in total, and the last request is trimmed, e.g.
             // 80 rows so far asks for 20 instead of 25.
-            ulong maxCont = 100;
+            ulong maxCount = 100;
             ulong smallCount = 25;
             if (up)
             {
                 // The paging below does not depend on the name lookup above.
                 IndexScoresUp = IndexScoresUp + (ulong) data.Scores.Length;
-                if (IndexScoresUp < maxCont)
+                if (IndexScoresUp < maxCount)
                 {
-                    if (IndexScoresUp + smallCount > maxCont)
+                    if (IndexScoresUp + smallCount > maxCount)
                     {
-                        smallCount = (maxCont - IndexScoresUp);
+                        smallCount = (maxCount - IndexScoresUp);
                     }
                     // Without an earlier page, the merge runs at once.
                     if (data.PrevPageToken != null)
@@ -413,11 +413,11 @@ namespace Assets.Sources.Scripts
             else
             {
                 IndexScoresDown = IndexScoresDown + (ulong)data.Scores.Length;
-                if (IndexScoresDown < maxCont)
+                if (IndexScoresDown < maxCount)
                 {
-                    if (IndexScoresDown + smallCount > maxCont)
+                    if (IndexScoresDown + smallCount > maxCount)
                     {
-                        smallCount = (maxCont - IndexScoresDown);
+                        smallCount = (maxCount - IndexScoresDown);
                     }
                     if (data.NextPageToken != null)
                     {
@@ -438,14 +438,14 @@ namespace Assets.Sources.Scripts
         /// <summary>
         /// Friends are read in pages of 25 until no next-page token or no row is left, then merged.
         /// </summary>
-        private void AddDataFiends(LeaderboardScoreData data)
+        private void AddDataFriends(LeaderboardScoreData data)
         {
-            List<string> scores = new List<string>();
+            List<string> userIds = new List<string>();
             foreach (var score in data.Scores)
             {
-                scores.Add(score.userID);
+                userIds.Add(score.userID);
             }
-            PlayGamesPlatform.Instance.LoadUsers(scores.ToArray(),
+            PlayGamesPlatform.Instance.LoadUsers(userIds.ToArray(),
                 (usersRating) =>
                 {
                     try

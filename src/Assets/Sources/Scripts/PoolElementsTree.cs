@@ -39,9 +39,9 @@ namespace Assets.Sources.Scripts
                     tex.depth = 3;
                     string pathTexture = trunkPrefab.PathLittleTrunk[j];
                     LoadTexture(tex, pathTexture);
-                    var acive = bough.AddComponent<ActiveInfo>();
-                    acive.ElementActive = false;
-                    Elements.Add(acive);
+                    var activeInfo = bough.AddComponent<ActiveInfo>();
+                    activeInfo.ElementActive = false;
+                    Elements.Add(activeInfo);
                 }
 
             }

@@ -98,17 +98,17 @@ namespace Assets.Sources.Scripts
 
         private bool InList(string nameElement)
         {
-            foreach (var trunkse in TrunksLeft)
+            foreach (var trunk in TrunksLeft)
             {
-                if (trunkse.name == nameElement)
+                if (trunk.name == nameElement)
                 {
                     return true;
                 }
             }
 
-            foreach (var trunkse in TrunksRight)
+            foreach (var trunk in TrunksRight)
             {
-                if (trunkse.name == nameElement)
+                if (trunk.name == nameElement)
                 {
                     return true;
                 }
@@ -332,11 +332,11 @@ namespace Assets.Sources.Scripts
 
         public void AnimationTreesBack(Vector3 deltaPosition)
         {
-            float hollowRatio = 0.15f;
+            float shiftRatio = 0.15f;
             foreach (var backTree in BackTrees)
             {
-                backTree.AnimationInit(deltaPosition * hollowRatio / BackTreesContainer.transform.localScale.y);
-                hollowRatio *= 0.6f;
+                backTree.AnimationInit(deltaPosition * shiftRatio / BackTreesContainer.transform.localScale.y);
+                shiftRatio *= 0.6f;
             }
         }
 
@@ -474,7 +474,7 @@ namespace Assets.Sources.Scripts
         private void InitElement(int index,int i,List<GameObject> Trunks,bool right,int directionTop)
         {
             var position = Vector3.zero;
-            int index1 = right == true ? -1 : 1;
+            int xSign = right == true ? -1 : 1;
             var scale = Vector3.one;
             if (!right)
             {
@@ -483,11 +483,11 @@ namespace Assets.Sources.Scripts
 
             Trunks[i].gameObject.SetActive(false);
 
-            var trunkseSetting = Trunks[i].GetComponent<ActiveInfo>();
+            var activeInfo = Trunks[i].GetComponent<ActiveInfo>();
 
-            if (trunkseSetting != null)
+            if (activeInfo != null)
             {
-                trunkseSetting.ElementActive = false;
+                activeInfo.ElementActive = false;
             }
       
 
@@ -551,7 +551,7 @@ namespace Assets.Sources.Scripts
 
             Trunks[i].SetActive(true);
 
-            var positionCheck = new Vector3(index1 * Math.Abs(position.x), Trunks[index].transform.position.y + directionTop*_random.Next(100, 120) / 100f);
+            var positionCheck = new Vector3(xSign * Math.Abs(position.x), Trunks[index].transform.position.y + directionTop*_random.Next(100, 120) / 100f);
 
             if (directionTop < 0)
             {

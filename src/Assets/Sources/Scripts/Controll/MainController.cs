@@ -638,18 +638,18 @@ namespace Assets.Sources.Scripts.Controll
                     else
                     {
                         _stopBackShift();
-                        float deletaPosition = 0;
+                        float deltaPosition = 0;
                         // Only a swipe faster than _minSwipeValue per second counts. Half the fall
                         // speed is added back, so a slow swipe gives a value of 0 or more and is
                         // treated as not climbing.
                         if (DragDrop.DeltaPosition < -_minSwipeValue*Time.deltaTime)
                         {
-                            deletaPosition = DragDrop.DeltaPosition.Value +
+                            deltaPosition = DragDrop.DeltaPosition.Value +
                                              ((Time.deltaTime*_negativeSpeed)/2f); 
                         }
                         // A value of 0 or more is a drag that does not climb. In a started game
                         // this arms the 1.1 second swipe-loss timer.
-                        if (deletaPosition >= 0)
+                        if (deltaPosition >= 0)
                         {
                             if (_started)
                                 _startTimerSwipe();
@@ -665,7 +665,7 @@ namespace Assets.Sources.Scripts.Controll
                             }
                             else
                             {
-                                _currentValue = deletaPosition;
+                                _currentValue = deltaPosition;
                             }
                         }
                         else
@@ -674,7 +674,7 @@ namespace Assets.Sources.Scripts.Controll
                             // next pause starts the 0.1, 0.6 and 1.1 second delays again.
                             _backShift = false;
                             _forwardShift = false;
-                            _currentValue = deletaPosition;
+                            _currentValue = deltaPosition;
                             StopAllTimers();
                         }
                     }

@@ -73,9 +73,9 @@ namespace Assets.Sources.Scripts.Foliages
 				if(!down)
 				{
 					AnimationUp(to,from,_durationDown,EasingMode.EaseIn,true);
-					var from2=gameObject.transform.eulerAngles.z;
-					var to2=from2+_rotateAngle;
-					AnimationRotate(from2,to2);
+					var fromAngle=gameObject.transform.eulerAngles.z;
+					var toAngle=fromAngle+_rotateAngle;
+					AnimationRotate(fromAngle,toAngle);
 				}
 				else
 				{

@@ -98,9 +98,9 @@ namespace Assets.Sources.Scripts.Foliages
 			scale=Vector3.one*MainController.RandomFloat(ScaleMin,ScaleMax);
 		}
 		
-		void InstantiateElement(int indexPrebab,int indexColor)
+		void InstantiateElement(int indexPrefab,int indexColor)
 		{
-			var bg=Instantiate(PrefabsFoliages[indexPrebab]) as GameObject;
+			var bg=Instantiate(PrefabsFoliages[indexPrefab]) as GameObject;
 		    bg.transform.parent=transform;
 			
 			bg.transform.localScale=Vector3.one;
